@@ -90,7 +90,7 @@ public class GameManager : MonoBehaviour
         // bypasses the attack and light modes.
         if (cell.mEnemy == null && cell.CalculateDistanceToPlayer() < mTravelDistance && mPlayerMoving)
         {
-            if (mPlayerScript.GetRemainingActions() > 0) mPlayerMovement.Move(cell);
+            MovePlayer(mPlayerMovement.GetCurrentCell(), cell);
         }
         else if (mPlayerAttacking)
         {
