@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// A* search over a 4-connected grid. Scores are read from each cell's previous-node links, so
 /// those links must be clear when a search starts. RecunstructPath clears them once a path is
-/// found.
+/// found, and FindPath clears them when none is.
 /// </summary>
 public class PathFinding
 {
@@ -80,6 +80,7 @@ public class PathFinding
             }
         }
         Debug.Log("Path Not Found");
+        foreach (var item in grid) item.ClearPrevious();
         // An empty array means no route was found. Callers check Length before using the path.
         return new GridCell[0];
     }

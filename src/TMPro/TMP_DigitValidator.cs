@@ -16,6 +16,7 @@ namespace TMPro
    
             if (ch >= 48 && ch <= 57) // Valid characters are any number between 0 and 9
             {
+                text = text.Insert(pos, ch.ToString());
                 // Increment the caret position to the next character
                 pos += 1;
                 return ch;
