@@ -58,14 +58,11 @@ namespace UnityEngine
         /// </summary>
         public static void Destroy(Object obj, float t = 0) => Host.DestroyLater(obj, t);
 
+        /// <summary>
+        /// Destroys a game object, its children and its components now.
+        /// </summary>
         public static void DestroyImmediate(Object obj)
         {
-            if (obj is Component component)
-            {
-                component.destroyed = true;
-                component.gameObject.components.Remove(component);
-                return;
-            }
             var gameObject = (GameObject)obj;
             foreach (Transform child in gameObject.transform) DestroyImmediate(child.gameObject);
             gameObject.transform.parent = null;
