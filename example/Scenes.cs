@@ -70,7 +70,7 @@ public static class Scenes
         GameObject gridHolder = new GameObject("GridHolder");
         GridMaker gridMaker = new GameObject("GridManager").AddComponent<GridMaker>();
         gridMaker.gridSize = new Vector2Int(16, 10);
-        gridMaker.spacing = 0;
+        gridMaker.spacing = 1;
         gridMaker.prefab = cellPrefab;
         gridMaker.gridHolder = gridHolder;
         gridMaker.GenerateGrid();

@@ -34,9 +34,8 @@ public class GridMaker : MonoBehaviour
         {
             for (int j = 0; j < gridSize.y; j++)
             {
-                // Tiles sit one unit apart whatever spacing is; spacing only shifts the whole
-                // grid.
-                GameObject tile = Instantiate(prefab, new Vector2(i + spacing, j + spacing), Quaternion.identity, gridHolder.transform);
+                // Tiles sit spacing units apart, the first one at startingLocation.
+                GameObject tile = Instantiate(prefab, startingLocation + new Vector2(i * spacing, j * spacing), Quaternion.identity, gridHolder.transform);
                 tile.name = i + "  " + j;
                 grid[i, j] = tile.GetComponent<GridCell>();
                 grid[i, j].SetCell(TileType.FLOOR, new Vector2Int(i, j));

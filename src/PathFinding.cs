@@ -218,7 +218,7 @@ public class PathFinding
             list.Add(currentNode);
             currentNode = currentNode.GetPreviousNode();
         }
-        Debug.Log(list[0].name);
+        if (list.Count > 0) Debug.Log(list[0].name);
         //returns the array in its reverse order 
         var grid2 = new GridCell[list.Count];
         // This reverses the end-first order: [end, b, a] becomes [a, b, end].
@@ -236,7 +236,7 @@ public class PathFinding
 
         }
 
-        Debug.Log(grid2[grid2.Length - 1].name);
+        if (grid2.Length > 0) Debug.Log(grid2[grid2.Length - 1].name);
         return grid2;
 
     }

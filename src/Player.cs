@@ -130,9 +130,8 @@ public class Player : Character
             DecrementRemainingActions();
 
 
-            // The popup appears when the shot is fired, not when it hits, at the object named
-            // "Enemy".
-            DamagePopup.Create(GameObject.Find("Enemy").transform.position, mRangedDamage);
+            // The popup appears when the shot is fired, not when it hits, at the targeted cell.
+            DamagePopup.Create(cellToAttack.transform.position, mRangedDamage);
         }
 
 
@@ -165,7 +164,7 @@ public class Player : Character
             DecrementRemainingActions();
 
      
-            DamagePopup.Create(GameObject.Find("Enemy").transform.position, mMeleeDamage);
+            DamagePopup.Create(cellToAttack.mEnemy.transform.position, mMeleeDamage);
 
         }
 

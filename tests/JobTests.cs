@@ -79,6 +79,7 @@ public class JobTests
         grid[4, 3].SetCell(TileType.WALL, new Vector2Int(4, 3));
         var finder = new PathFinding();
         Assert.Empty(finder.FindPath(grid, grid[0, 0], grid[4, 4]));
+        Assert.Empty(finder.FindPath(grid, grid[2, 2], grid[2, 2]));
 
         Task<GridCell[]> search = Task.Run(() => finder.FindPath(grid, grid[2, 2], grid[0, 4]));
         Assert.Same(search, await Task.WhenAny(search, Task.Delay(5000)));
@@ -177,13 +178,18 @@ public class JobTests
     [Fact]
     public void RangedShotFliesHitsTheEnemyOrExpires()
     {
-        Session session = Level("press GameManager SetAttacking", "click 7 4");
+        Session session = Level("press GameManager SetAttacking");
+        Enemy enemy = TheEnemy;
+        enemy.name = "Enemy (1)";
+        session.Run("click 7 4");
         Assert.Single(Spawned("Bullet"));
         Assert.Equal(3, ThePlayer.GetRemainingActions());
         Assert.Equal(new[] { "ranged" }, Host.clipsPlayed);
-        Assert.Equal("2", Assert.Single(Popups).text);
+        TextMeshPro popup = Assert.Single(Popups);
+        Assert.Equal("2", popup.text);
+        AssertNear(new Vector3(7, 4), popup.transform.position);
         session.Run("wait 1");
-        Assert.Equal(8, TheEnemy.mHealth);
+        Assert.Equal(8, enemy.mHealth);
         Assert.Empty(Spawned("Bullet"));
 
         session.Run("click 1 9");
@@ -191,18 +197,24 @@ public class JobTests
         Assert.True(Assert.Single(Spawned("Bullet")).transform.position.y > 9);
         session.Run("wait 1");
         Assert.Empty(Spawned("Bullet"));
-        Assert.Equal(8, TheEnemy.mHealth);
+        Assert.Equal(8, enemy.mHealth);
     }
 
     [Fact]
     public void MeleeStrikeHurtsTheEnemyOnTheCell()
     {
-        Session session = Level("click 5 4", "wait 1", "press GameManager SetAttacking", "press Player SetAttack 2", "click 7 4");
-        Assert.Equal(7, TheEnemy.mHealth);
+        Session session = Level("click 5 4", "wait 1", "press GameManager SetAttacking", "press Player SetAttack 2");
+        Enemy enemy = TheEnemy;
+        // A copied enemy is named "Enemy (1)": the popup still shows at the enemy struck.
+        enemy.name = "Enemy (1)";
+        session.Run("click 7 4");
+        Assert.Equal(7, enemy.mHealth);
         AssertNear(new Vector3(7, 4), Assert.Single(Spawned("MeleeEffect")).transform.position);
         Assert.Equal(2, ThePlayer.GetRemainingActions());
         Assert.Equal(new[] { "melee" }, Host.clipsPlayed);
-        Assert.Equal("3", Assert.Single(Popups).text);
+        TextMeshPro popup = Assert.Single(Popups);
+        Assert.Equal("3", popup.text);
+        AssertNear(enemy.transform.position, popup.transform.position);
         session.Run("wait 1");
         Assert.Empty(Spawned("MeleeEffect"));
     }
