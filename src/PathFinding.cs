@@ -25,7 +25,6 @@ public class PathFinding
         mClosedNodes = new List<GridCell>();
         mNeighbors = new List<GridCell>();
 
-        var path = new List<GridCell>();
         GridCell currentNode = startingNode;
         mOpenNodes.Add(currentNode);
         // loops through the process of A star
@@ -60,7 +59,6 @@ public class PathFinding
                 neighbor.SetPreviousNode(currentNode);
 
                 //compares the new pathway's gs with the existing pathway
-                float g = CalculateGScore(startingNode, neighbor);
                 if (gScore <= CalculateGScore(startingNode, neighbor))
                 {
 
@@ -220,11 +218,11 @@ public class PathFinding
         }
         if (list.Count > 0) Debug.Log(list[0].name);
         //returns the array in its reverse order 
-        var grid2 = new GridCell[list.Count];
+        var path = new GridCell[list.Count];
         // This reverses the end-first order: [end, b, a] becomes [a, b, end].
         for (int i = 0; i < list.Count; i++)
         {
-            grid2[i] = list[list.Count - i - 1];
+            path[i] = list[list.Count - i - 1];
         }
 
         //clears the grid path
@@ -236,8 +234,8 @@ public class PathFinding
 
         }
 
-        if (grid2.Length > 0) Debug.Log(grid2[grid2.Length - 1].name);
-        return grid2;
+        if (path.Length > 0) Debug.Log(path[path.Length - 1].name);
+        return path;
 
     }
     // Calculates the g score of the two nodes - gets the each of the nodes you are jumping between to see the optimal path
