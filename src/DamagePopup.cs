@@ -32,7 +32,7 @@ public class DamagePopup : MonoBehaviour
         textColor = textMesh.color;
         // Timer starts at DISAPPEAR_TIMER_MAX; the first half grows the text, the second half
         // shrinks it.
-        disappearTimer = 1f;
+        disappearTimer = DISAPPEAR_TIMER_MAX;
         moveVector = new Vector3(1, 1) * 30f;
       
     }
