@@ -3,10 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using static JobTests;
+using static GameTests;
 
 /// <summary>
-/// The rules that the jobs rest on: the range edges of clicks and hover, clicks that spend nothing,
+/// The rules that the game rests on: the range edges of clicks and hover, clicks that spend nothing,
 /// the path round the enemy, and the turn cycle.
 /// </summary>
 public class RuleTests
